@@ -1,0 +1,10 @@
+namespace Pinocchio.Enums;
+
+/// <summary>
+/// Names must equal the stored Language preference values exactly.
+/// </summary>
+public enum LanguageType
+{
+    en,
+    pl
+}

@@ -1,0 +1,77 @@
+using System.Text.Json;
+using Pinocchio.Models;
+
+namespace Pinocchio.GameLogic;
+
+/// <summary>
+/// Keeps the saved player groups in Groups.json in app data, at most five, newest listed first.
+/// </summary>
+public class GroupReader : IGroupReader
+{
+    public List<GroupPlayer> PlayersGroups { get; set; }
+    /// <summary>
+    /// Newest first, ordered by the UTC creation time of each group.
+    /// </summary>
+    public string[] Groups => PlayersGroups.OrderByDescending(x => x.CreateDateTime).Select(x => x.Name).ToArray();
+
+    public GroupReader()
+    {
+        ReadGroups();
+    }
+
+    private void ReadGroups()
+    {
+        var fullPath = Path.Combine(FileSystem.AppDataDirectory, "Groups.json");
+        
+        if (File.Exists(fullPath))
+        {
+            var context = new StreamReader(fullPath);
+            var model = context.ReadToEnd();
+            context.Dispose();
+        
+            PlayersGroups = JsonSerializer.Deserialize<List<GroupPlayer>>(model)!;
+        }
+        else
+        {
+            PlayersGroups = new List<GroupPlayer>();
+        }
+    }
+
+    public void AddGroups(string groupName, List<string> players)
+    {
+        // Saving an existing name replaces it, so the group moves to the top with a new timestamp.
+        if (PlayersGroups.Any(x => x.Name == groupName))
+        {
+            PlayersGroups.Remove(PlayersGroups.First(x => x.Name == groupName));
+        }
+
+        PlayersGroups.Add(new GroupPlayer(groupName, players, DateTime.UtcNow));
+        
+        // After an add only one entry can be over the limit, so removing the single oldest keeps
+        // the count at five.
+        if (PlayersGroups.Count >5)
+        {
+            var model = PlayersGroups.OrderByDescending(x => x.CreateDateTime).Last();
+            PlayersGroups.Remove(model);
+        }
+        
+        UpdateGroupsJson();
+    }
+
+    private void UpdateGroupsJson()
+    {
+        var test = JsonSerializer.Serialize(PlayersGroups);
+        // StreamWriter truncates the file, so each save rewrites the whole list.
+        var context = new StreamWriter(Path.Combine(FileSystem.AppDataDirectory, "Groups.json"));
+        context.WriteLine(test);
+        context.Dispose();
+    }
+
+    /// <summary>
+    /// Throws if no group has that name.
+    /// </summary>
+    public List<string> GetPlayers(string groupName)
+    {
+        return PlayersGroups.First(x=>x.Name.Equals(groupName)).Players;
+    }
+}

@@ -1,0 +1,7 @@
+using Pinocchio.ViewModel;
+
+namespace Pinocchio.MainMenuPages;
+
+public partial class GameSettingsPage : ContentPage
+{
+}
