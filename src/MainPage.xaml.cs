@@ -30,7 +30,7 @@ namespace Pinocchio
         protected override void OnNavigatedTo(NavigatedToEventArgs args)
         {
             // Any language other than English falls back to the Polish caption image.
-            _mainViewModel.LogoTextSource = _languageService.GetCurrentLanguage() == Language.English ? "pinocchio_logo_text_en" : "pinocchio_logo_text_pl";
+            _mainViewModel.LogoTextSource = _languageService.GetCurrentLanguage() == (int)Enums.LanguageType.en ? "pinocchio_logo_text_en" : "pinocchio_logo_text_pl";
             HowButton.IsEnabled = true;
             GameButton.IsEnabled = true;
             GameFrame.IsEnabled = true;

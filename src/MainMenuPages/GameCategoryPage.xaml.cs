@@ -1,4 +1,4 @@
-using Pinocchio.Model;
+using Pinocchio.Models;
 using Pinocchio.Services;
 using Pinocchio.ViewModel;
  

@@ -1,7 +1,7 @@
 using System.Diagnostics.CodeAnalysis;
 using CommunityToolkit.Mvvm.Messaging;
 using CommunityToolkit.Mvvm.Messaging.Messages;
-using Pinocchio.Model;
+using Pinocchio.Models;
 using Pinocchio.Resources;
 
 namespace Pinocchio.MainMenuPages;
@@ -14,92 +14,6 @@ public partial class GameSettingsPage : ContentPage
         bool isCounter = true;
         Grid LayoutRoot;
         ListView PlayerList;
-        /// <summary>
-        /// Returns true only when write access is granted and read access reports granted; a denied
-        /// read check fails the call even after write is granted.
-        /// </summary>
-        public static async Task<bool> GetPermissionAsync()
-        {
-            PermissionStatus status = await Permissions.CheckStatusAsync<Permissions.StorageWrite>();
-            if (status != PermissionStatus.Granted)
-            {
-                status = await Permissions.RequestAsync<Permissions.StorageWrite>();
-            }
-            // Read is only checked here, never requested, so a missing read grant leads to the
-            // explanation sheet and a second write request.
-            if (status != PermissionStatus.Granted || await Permissions.CheckStatusAsync<Permissions.StorageRead>() != PermissionStatus.Granted)
-            {
-                await Shell.Current.DisplayActionSheet(
-                    AppRes.Access_to_the_storage_is_necessary_to_save_images,
-                    null,
-                    AppRes.OK);
-                // When the platform says a rationale should be shown, the method gives up after
-                // the second sheet instead of asking again.
-                if (Permissions.ShouldShowRationale<Permissions.StorageWrite>())
-                {
-                    await Shell.Current.DisplayActionSheet(
-                    AppRes.Access_to_the_storage_is_necessary_to_save_images,
-                    null,
-                    AppRes.Never);
-                    return false;
-                }
-                status = await Permissions.RequestAsync<Permissions.StorageWrite>();
-                if (status != PermissionStatus.Granted)
-                {
-                    return false;
-                }
-                status = await Permissions.CheckStatusAsync<Permissions.StorageRead>();
-                if (status != PermissionStatus.Granted)
-                {
-                    return false;
-                }
-            }
-            return true;
-        }
-        protected override void OnAppearing()
-        {
-            // Restores the page's own grid when AppSettings asks for the scene to be rebuilt,
-            // since Content may have been replaced while the app was in the background.
-            if (AppSettings.CheckRecreateScene())
-            {
-                AppSettings.IsBackground = false;
-                Content = LayoutRoot;
-            }
-            DarkTheme();
-            // These handlers are registered on every appearance; the SelectedTime and LockButton
-            // handlers unregister themselves after the first message, so each takes one value per
-            // appearance.
-            WeakReferenceMessenger.Default.Register<ValueChangedMessage<int>, string>(this, "SelectedTime", (recipient, e) =>
-            {
-                AppSettings.SelectedTimeIndex = e.Value;
-                WeakReferenceMessenger.Default.UnregisterAll(this, "SelectedTime");
-            });
-            WeakReferenceMessenger.Default.Register<ValueChangedMessage<bool>, string>(this, "LockButton", (recipient, e) =>
-            {
-                LockButton.IsEnabled = e.Value;
-                WeakReferenceMessenger.Default.Unregister<ValueChangedMessage<bool>, string>(this, "LockButton");
-            });
-            // NotCounter carries an int whose value is ignored; every message flips isCounter, so
-            // two messages restore the previous state.
-            WeakReferenceMessenger.Default.Register<ValueChangedMessage<int>, string>(this, "NotCounter", (recipient, e) =>
-            {
-                isCounter = !isCounter;
-            });
-            base.OnAppearing();
-        }
-
-        /// <summary>
-        /// Assumes the active theme is the last merged dictionary, swapping it only when that one
-        /// is LightTheme so repeated calls add no second DarkTheme.
-        /// </summary>
-        public void DarkTheme()
-        {
-            if (Application.Current.Resources.MergedDictionaries.Last() is LightTheme)
-            {
-                Application.Current.Resources.MergedDictionaries.Remove(Application.Current.Resources.MergedDictionaries.Last());
-                Application.Current.Resources.MergedDictionaries.Add(new DarkTheme());
-            }
-        }
         public GameSettingsPage()
 	    {
             InitializeComponent();
@@ -318,12 +232,60 @@ public partial class GameSettingsPage : ContentPage
             {
                 Content = playButton
             };
-            playFrame.SetValue(Frame.BorderColorProperty, AppResource("OrangeDark"));
+            playFrame.SetValue(Microsoft.Maui.Controls.Frame.BorderColorProperty, AppResource("OrangeDark"));
             playFrame.SetBinding(VisualElement.IsEnabledProperty, "IsPlayEnabled");
             LayoutRoot.Add(playFrame, 0, 8);
             Grid.SetColumnSpan(playFrame, 2);
 
             Content = LayoutRoot;
+        }
+
+        /// <summary>
+        /// One row of the player list: the name, and an "X" that hands the name to
+        /// Button_RemoveClicked.
+        /// </summary>
+        ViewCell CreatePlayerItem()
+        {
+            var nameLabel = new Label
+            {
+                VerticalOptions = LayoutOptions.Center,
+                Margin = new Thickness(10, 0, 0, 0)
+            };
+            nameLabel.SetBinding(Label.TextProperty, ".");
+
+            var removeButton = new Button
+            {
+                Text = "X",
+                Background = Brush.Transparent,
+                HorizontalOptions = LayoutOptions.End,
+                HeightRequest = 50,
+                WidthRequest = 50
+            };
+            removeButton.SetBinding(Button.CommandParameterProperty, ".");
+            removeButton.Clicked += Button_RemoveClicked;
+            SetDescription(removeButton, "Remove player");
+
+            var row = new Grid
+            {
+                ColumnDefinitions =
+                {
+                    new ColumnDefinition(GridLength.Star),
+                    new ColumnDefinition(GridLength.Auto)
+                }
+            };
+            row.SetValue(VisualElement.BackgroundProperty, AppResource("PurpleDark"));
+            row.Add(nameLabel, 0, 0);
+            row.Add(removeButton, 1, 0);
+
+            var frame = new Microsoft.Maui.Controls.Frame
+            {
+                Margin = new Thickness(5),
+                CornerRadius = 7,
+                Padding = new Thickness(0),
+                Content = row
+            };
+            frame.SetValue(Microsoft.Maui.Controls.Frame.BorderColorProperty, AppResource("PurpleDark"));
+            return new ViewCell { View = frame };
         }
 
         static object AppResource(string key) => Application.Current!.Resources[key];

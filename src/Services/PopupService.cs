@@ -4,12 +4,12 @@ namespace Pinocchio.Services
 {
     public class PopupService : IPopupService
     {
-        public void ShowPopup(Popup popup)
+        public void ShowPopup(CommunityToolkit.Maui.Views.Popup popup)
         {
             Shell.Current.CurrentPage.ShowPopup(popup);
         }
 
-        public async Task ShowPopupAsync(Popup popup)
+        public async Task ShowPopupAsync(CommunityToolkit.Maui.Views.Popup popup)
         {
             await Shell.Current.CurrentPage.ShowPopupAsync(popup);
         }

@@ -54,9 +54,9 @@ namespace Pinocchio.ViewModel
 
             // categories with a warning
 
-            if (int.Parse(value) == (int)GameType.Animals ||
-               int.Parse(value) == (int)GameType.NewYearCategory ||
-               int.Parse(value) == (int)GameType.ImpossibleProfessionsAdults)
+            if (int.Parse(value) == (int)GameType.Age18 ||
+               int.Parse(value) == (int)GameType.Party ||
+               int.Parse(value) == (int)GameType.WhatYouCanSay)
             {                
                 // The popup result is compared with the localized Yes text, so anything else,
                 // including dismissing the popup, cancels the selection.

@@ -1,0 +1,1 @@
+PhoneStandIn.Phone.RunConsole(Pinocchio.MauiProgram.CreateMauiApp);

@@ -1,0 +1,490 @@
+// Stand-in for the phone that hosts the app: Android with MAUI's platform layer can't run here.
+// The calling thread becomes the UI thread, with a dispatcher, timers on a clock that only Wait moves,
+// preferences kept as JSON in a data folder, the app package's files beside the app's assembly, and a
+// browser that prints the address it opens. The screen is text: Screen() lists what a person would see,
+// and Tap, Type, Toggle, Slide and Back stand in for fingers and the device's back button.
+using System.Globalization;
+using System.Reflection;
+using System.Text;
+using System.Text.Json;
+using System.Text.Json.Nodes;
+using CommunityToolkit.Maui.Views;
+using Microsoft.Maui.Handlers;
+
+namespace PhoneStandIn;
+
+public sealed class Phone
+{
+    readonly Thread uiThread = Thread.CurrentThread;
+    readonly Queue<Action> queue = new();
+    readonly List<(TimeSpan due, long order, Action action)> delayed = new();
+    long delayedCount;
+    MauiContext context;
+
+    public TimeSpan Clock { get; private set; }
+    public IServiceProvider Services { get; private set; }
+    public Application App { get; private set; }
+    public Window Window { get; private set; }
+    public string DataDirectory { get; }
+
+    Phone(string dataDirectory) => DataDirectory = dataDirectory;
+
+    public static Phone Start(Func<MauiApp> createApp, string dataDirectory)
+    {
+        Directory.CreateDirectory(dataDirectory);
+        var phone = new Phone(dataDirectory);
+        DispatcherProvider.SetCurrent(new UiDispatcherProvider(phone));
+        SynchronizationContext.SetSynchronizationContext(new UiSynchronizationContext(phone));
+        SetInternal(typeof(Preferences), "SetDefault", new JsonPreferences(Path.Combine(dataDirectory, "preferences.json")));
+        SetInternal(typeof(FileSystem), "SetCurrent", new PackageFileSystem(dataDirectory));
+        SetInternal(typeof(Browser), "SetDefault", new PrintingBrowser());
+
+        var mauiApp = createApp();
+        phone.Services = mauiApp.Services;
+        phone.context = new MauiContext(mauiApp.Services);
+        phone.App = (Application)mauiApp.Services.GetRequiredService<IApplication>();
+        ((IElement)phone.App).Handler = new StandInElementHandler(phone.context);
+        phone.Window = (Window)((IApplication)phone.App).CreateWindow(new ActivationState(phone.context));
+        ((IElement)phone.Window).Handler = new StandInElementHandler(phone.context);
+        phone.Run();
+        return phone;
+    }
+
+    static void SetInternal(Type type, string setter, object value) =>
+        type.GetMethod(setter, BindingFlags.NonPublic | BindingFlags.Static).Invoke(null, [value]);
+
+    /// <summary>
+    /// Reads commands from standard input, one to a line, and prints the screen after each.
+    /// </summary>
+    public static void RunConsole(Func<MauiApp> createApp)
+    {
+        var phone = Start(createApp, Environment.GetEnvironmentVariable("APP_DATA") ?? "appdata");
+        Console.WriteLine(phone.Screen());
+        string line;
+        while ((line = Console.ReadLine()) != null)
+        {
+            line = line.Trim();
+            if (line.Length == 0 || line.StartsWith('#'))
+                continue;
+            Console.WriteLine("> " + line);
+            var words = line.Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            int Number() => int.Parse(words[1], CultureInfo.InvariantCulture);
+            try
+            {
+                switch (words[0])
+                {
+                    case "quit": return;
+                    case "tap": phone.Tap(Number()); break;
+                    case "type": phone.Type(Number(), words.Length > 2 ? words[2] : ""); break;
+                    case "toggle": phone.Toggle(Number()); break;
+                    case "slide": phone.Slide(Number(), double.Parse(words[2], CultureInfo.InvariantCulture)); break;
+                    case "back": phone.Back(); break;
+                    case "wait": phone.Wait(TimeSpan.FromSeconds(double.Parse(words[1], CultureInfo.InvariantCulture))); break;
+                    default: throw new NoSuchControlException("commands: tap N, type N TEXT, toggle N, slide N VALUE, back, wait SECONDS, quit");
+                }
+            }
+            catch (Exception e) when (e is NoSuchControlException or FormatException or IndexOutOfRangeException)
+            {
+                Console.WriteLine(e.Message);
+                continue;
+            }
+            Console.WriteLine(phone.Screen());
+        }
+    }
+
+    public Shell Shell => Window.Page as Shell;
+
+    public Page CurrentPage => Shell?.CurrentPage ?? Window.Page;
+
+    public CommunityToolkit.Maui.Views.Popup OpenPopup => CommunityToolkit.Maui.Views.Popup.Open.LastOrDefault();
+
+    public string Screen()
+    {
+        Run();
+        var text = new StringBuilder(CurrentPage?.GetType().Name);
+        var popup = OpenPopup;
+        if (popup != null)
+            text.Append(" + ").Append(popup.GetType().Name);
+        text.AppendLine();
+        var number = 0;
+        foreach (var element in Visible(popup ?? (Element)CurrentPage))
+        {
+            var line = Describe(element, ref number);
+            if (line != null)
+                text.AppendLine(element is VisualElement view && !IsEnabled(view) ? line + " (disabled)" : line);
+        }
+        return text.ToString().TrimEnd();
+    }
+
+    public void Tap(int n)
+    {
+        if (!IsEnabled(Control<VisualElement>(n)))
+        {
+            Console.WriteLine($"[phone] {n} is disabled");
+            return;
+        }
+        var button = Control<IButton>(n);
+        button.Pressed();
+        button.Released();
+        button.Clicked();
+        Run();
+    }
+
+    public void Type(int n, string text)
+    {
+        Control<InputView>(n).Text = text;
+        Run();
+    }
+
+    public void Toggle(int n)
+    {
+        switch (Control<VisualElement>(n))
+        {
+            case Switch toggle: toggle.IsToggled = !toggle.IsToggled; break;
+            case CheckBox box: box.IsChecked = !box.IsChecked; break;
+            default: throw new NoSuchControlException($"[{n}] is not a switch");
+        }
+        Run();
+    }
+
+    public void Slide(int n, double value)
+    {
+        Control<Slider>(n).Value = value;
+        Run();
+    }
+
+    /// <summary>
+    /// The device's back button: it closes an open popup with no result, or else goes to the window.
+    /// </summary>
+    public void Back()
+    {
+        if (OpenPopup is { } popup)
+            popup.Close();
+        else
+            ((IWindow)Window).BackButtonClicked();
+        Run();
+    }
+
+    /// <summary>
+    /// Moves the phone's clock on, running what falls due on the way.
+    /// </summary>
+    public void Wait(TimeSpan time)
+    {
+        var end = Clock + time;
+        Run();
+        while (true)
+        {
+            (TimeSpan due, long order, Action action) next;
+            lock (queue)
+            {
+                if (delayed.Count == 0 || delayed.Min().due > end)
+                    break;
+                next = delayed.Min();
+                delayed.Remove(next);
+            }
+            Clock = next.due;
+            next.action();
+            Run();
+        }
+        Clock = end;
+    }
+
+    /// <summary>
+    /// Runs the UI queue until nothing is left to run. An exception that the app leaves unhandled
+    /// ends the run, as it would crash the app on the phone.
+    /// </summary>
+    void Run()
+    {
+        while (true)
+        {
+            Action next;
+            lock (queue)
+            {
+                if (!queue.TryDequeue(out next))
+                {
+                    if (AttachNewShell())
+                        continue;
+                    return;
+                }
+            }
+            next();
+        }
+    }
+
+    /// <summary>
+    /// A Shell creates its pages from the app's services through its handler's context, so a Shell
+    /// that the app puts in gets a handler, and its first page is made.
+    /// </summary>
+    bool AttachNewShell()
+    {
+        if (Shell is not { Handler: null } shell)
+            return false;
+        shell.Handler = new StandInViewHandler(context);
+        ((IShellContentController)shell.CurrentItem.CurrentItem.CurrentItem).GetOrCreateContent();
+        return true;
+    }
+
+    void Post(Action action)
+    {
+        lock (queue)
+            queue.Enqueue(action);
+    }
+
+    void PostDelayed(TimeSpan delay, Action action)
+    {
+        lock (queue)
+            delayed.Add((Clock + delay, delayedCount++, action));
+    }
+
+    T Control<T>(int n)
+    {
+        Run();
+        var number = 0;
+        foreach (var element in Visible(OpenPopup ?? (Element)CurrentPage))
+        {
+            var before = number;
+            Describe(element, ref number);
+            if (number != before && number == n)
+                return element is T control ? control : throw new NoSuchControlException($"[{n}] is not a {typeof(T).Name}");
+        }
+        throw new NoSuchControlException($"no control [{n}] on the screen");
+    }
+
+    public sealed class NoSuchControlException(string message) : Exception(message);
+
+    static bool IsEnabled(VisualElement view)
+    {
+        for (Element element = view; element != null; element = element.Parent)
+            if (element is VisualElement { IsEnabled: false })
+                return false;
+        return true;
+    }
+
+    /// <summary>
+    /// The elements that can be seen, in order; a ListView shows the rows made from its template.
+    /// </summary>
+    static IEnumerable<Element> Visible(Element element)
+    {
+        if (element is null || element is VisualElement { IsVisible: false })
+            yield break;
+        yield return element;
+        IEnumerable<Element> children = element switch
+        {
+            ListView list => ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>().Select(cell => (Element)cell.View),
+            _ => ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()
+        };
+        foreach (var child in children.ToList())
+            foreach (var visible in Visible(child))
+                yield return visible;
+    }
+
+    static string Describe(Element element, ref int number)
+    {
+        switch (element)
+        {
+            case Label label:
+                var text = label.FormattedText?.ToString() ?? label.Text;
+                return string.IsNullOrEmpty(text) ? null : text;
+            case Button button:
+                return $"[{++number}] {Name(button, button.Text, button.ImageSource)}";
+            case ImageButton imageButton:
+                return $"[{++number}] {Name(imageButton, null, imageButton.Source)}";
+            case InputView input:
+                return $"[{++number}] {input.GetType().Name.ToLowerInvariant()} ({input.Placeholder}): {input.Text}";
+            case Switch toggle:
+                return $"[{++number}] {Name(toggle, null, null)} {(toggle.IsToggled ? "on" : "off")}";
+            case CheckBox box:
+                return $"[{++number}] check box {(box.IsChecked ? "on" : "off")}";
+            case Slider slider:
+                return $"[{++number}] {Name(slider, null, null)} {slider.Value.ToString(CultureInfo.InvariantCulture)}";
+            case Image image:
+                return $"image {Source(image.Source)}";
+            case WebView web:
+                return $"web view {(web.Source as UrlWebViewSource)?.Url}";
+            default:
+                return null;
+        }
+    }
+
+    static string Name(VisualElement control, string text, ImageSource image)
+    {
+        if (!string.IsNullOrEmpty(text))
+            return text;
+        var name = AutomationProperties.GetName(control);
+        if (string.IsNullOrEmpty(name))
+            name = SemanticProperties.GetDescription(control);
+        if (string.IsNullOrEmpty(name))
+            name = Source(image);
+        return string.IsNullOrEmpty(name) ? control.GetType().Name.ToLowerInvariant() : name;
+    }
+
+    static string Source(ImageSource source) => source switch
+    {
+        FileImageSource file => file.File,
+        UriImageSource uri => uri.Uri?.ToString(),
+        _ => ""
+    };
+
+    sealed class UiDispatcherProvider(Phone phone) : IDispatcherProvider
+    {
+        readonly UiDispatcher dispatcher = new(phone);
+
+        public IDispatcher GetForCurrentThread() => dispatcher;
+    }
+
+    sealed class UiDispatcher(Phone phone) : IDispatcher
+    {
+        public bool IsDispatchRequired => Thread.CurrentThread != phone.uiThread;
+
+        public bool Dispatch(Action action)
+        {
+            phone.Post(action);
+            return true;
+        }
+
+        public bool DispatchDelayed(TimeSpan delay, Action action)
+        {
+            phone.PostDelayed(delay, action);
+            return true;
+        }
+
+        public IDispatcherTimer CreateTimer() => new UiTimer(phone);
+    }
+
+    /// <summary>
+    /// Ticks on the UI queue, at the phone clock's pace.
+    /// </summary>
+    sealed class UiTimer(Phone phone) : IDispatcherTimer
+    {
+        int generation;
+
+        public TimeSpan Interval { get; set; }
+        public bool IsRepeating { get; set; } = true;
+        public bool IsRunning { get; private set; }
+        public event EventHandler Tick;
+
+        public void Start()
+        {
+            IsRunning = true;
+            Schedule(++generation);
+        }
+
+        public void Stop()
+        {
+            IsRunning = false;
+            generation++;
+        }
+
+        void Schedule(int started) => phone.PostDelayed(Interval, () =>
+        {
+            if (started != generation)
+                return;
+            if (!IsRepeating)
+                IsRunning = false;
+            Tick?.Invoke(this, EventArgs.Empty);
+            if (IsRunning && started == generation)
+                Schedule(started);
+        });
+    }
+
+    sealed class UiSynchronizationContext(Phone phone) : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback callback, object state) => phone.Post(() => callback(state));
+
+        public override SynchronizationContext CreateCopy() => this;
+    }
+
+    /// <summary>
+    /// Preferences kept as JSON in one file, safe to use from any thread.
+    /// </summary>
+    sealed class JsonPreferences(string path) : IPreferences
+    {
+        readonly JsonObject values = File.Exists(path) ? JsonNode.Parse(File.ReadAllText(path)).AsObject() : new JsonObject();
+
+        public bool ContainsKey(string key, string sharedName = null)
+        {
+            lock (values)
+                return values.ContainsKey(key);
+        }
+
+        public void Remove(string key, string sharedName = null)
+        {
+            lock (values)
+            {
+                values.Remove(key);
+                Save();
+            }
+        }
+
+        public void Clear(string sharedName = null)
+        {
+            lock (values)
+            {
+                values.Clear();
+                Save();
+            }
+        }
+
+        public void Set<T>(string key, T value, string sharedName = null)
+        {
+            lock (values)
+            {
+                values[key] = JsonSerializer.SerializeToNode(value);
+                Save();
+            }
+        }
+
+        public T Get<T>(string key, T defaultValue, string sharedName = null)
+        {
+            lock (values)
+                return values.TryGetPropertyValue(key, out var value) ? value.Deserialize<T>() : defaultValue;
+        }
+
+        void Save() => File.WriteAllText(path, values.ToJsonString());
+    }
+
+    /// <summary>
+    /// The app package's files are those copied beside the app's assembly.
+    /// </summary>
+    sealed class PackageFileSystem(string dataDirectory) : IFileSystem
+    {
+        public string CacheDirectory => Path.Combine(dataDirectory, "cache");
+
+        public string AppDataDirectory => dataDirectory;
+
+        public Task<Stream> OpenAppPackageFileAsync(string filename) =>
+            Task.FromResult<Stream>(File.OpenRead(Path.Combine(AppContext.BaseDirectory, filename)));
+
+        public Task<bool> AppPackageFileExistsAsync(string filename) =>
+            Task.FromResult(File.Exists(Path.Combine(AppContext.BaseDirectory, filename)));
+    }
+
+    sealed class PrintingBrowser : IBrowser
+    {
+        public Task<bool> OpenAsync(Uri uri, BrowserLaunchOptions options)
+        {
+            Console.WriteLine($"[browser] {uri}");
+            return Task.FromResult(true);
+        }
+    }
+
+    /// <summary>
+    /// A handler carries the MauiContext through which Shell creates pages from the app's services;
+    /// there is no platform view behind it.
+    /// </summary>
+    sealed class StandInElementHandler : ElementHandler<IElement, object>
+    {
+        public StandInElementHandler(IMauiContext context) : base(new PropertyMapper<IElement, StandInElementHandler>()) =>
+            SetMauiContext(context);
+
+        protected override object CreatePlatformElement() => new();
+    }
+
+    sealed class StandInViewHandler : ViewHandler<IView, object>
+    {
+        public StandInViewHandler(IMauiContext context) : base(new PropertyMapper<IView, StandInViewHandler>()) =>
+            SetMauiContext(context);
+
+        protected override object CreatePlatformView() => new();
+    }
+}
