@@ -15,7 +15,8 @@ namespace PhoneStandIn;
 
 public sealed class Phone
 {
-    readonly Thread uiThread = Thread.CurrentThread;
+    Thread uiThread;
+    CultureInfo culture, uiCulture;
     readonly Queue<Action> queue = new();
     readonly List<(TimeSpan due, long order, Action action)> delayed = new();
     long delayedCount;
@@ -34,7 +35,7 @@ public sealed class Phone
         Directory.CreateDirectory(dataDirectory);
         var phone = new Phone(dataDirectory);
         DispatcherProvider.SetCurrent(new UiDispatcherProvider(phone));
-        SynchronizationContext.SetSynchronizationContext(new UiSynchronizationContext(phone));
+        phone.Enter();
         SetInternal(typeof(Preferences), "SetDefault", new JsonPreferences(Path.Combine(dataDirectory, "preferences.json")));
         SetInternal(typeof(FileSystem), "SetCurrent", new PackageFileSystem(dataDirectory));
         SetInternal(typeof(Browser), "SetDefault", new PrintingBrowser());
@@ -100,6 +101,7 @@ public sealed class Phone
 
     public string Screen()
     {
+        Enter();
         Run();
         var text = new StringBuilder(CurrentPage?.GetType().Name);
         var popup = OpenPopup;
@@ -118,6 +120,7 @@ public sealed class Phone
 
     public void Tap(int n)
     {
+        Enter();
         if (!IsEnabled(Control<VisualElement>(n)))
         {
             Console.WriteLine($"[phone] {n} is disabled");
@@ -132,12 +135,14 @@ public sealed class Phone
 
     public void Type(int n, string text)
     {
+        Enter();
         Control<InputView>(n).Text = text;
         Run();
     }
 
     public void Toggle(int n)
     {
+        Enter();
         switch (Control<VisualElement>(n))
         {
             case Switch toggle: toggle.IsToggled = !toggle.IsToggled; break;
@@ -149,6 +154,7 @@ public sealed class Phone
 
     public void Slide(int n, double value)
     {
+        Enter();
         Control<Slider>(n).Value = value;
         Run();
     }
@@ -158,6 +164,7 @@ public sealed class Phone
     /// </summary>
     public void Back()
     {
+        Enter();
         if (OpenPopup is { } popup)
             popup.Close();
         else
@@ -170,6 +177,7 @@ public sealed class Phone
     /// </summary>
     public void Wait(TimeSpan time)
     {
+        Enter();
         var end = Clock + time;
         Run();
         while (true)
@@ -190,6 +198,17 @@ public sealed class Phone
     }
 
     /// <summary>
+    /// The thread that works the phone is its UI thread; a test runner may hand each test another one.
+    /// </summary>
+    void Enter()
+    {
+        uiThread = Thread.CurrentThread;
+        SynchronizationContext.SetSynchronizationContext(new UiSynchronizationContext(this));
+        if (culture != null)
+            (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture) = (culture, uiCulture);
+    }
+
+    /// <summary>
     /// Runs the UI queue until nothing is left to run. An exception that the app leaves unhandled
     /// ends the run, as it would crash the app on the phone.
     /// </summary>
@@ -204,6 +223,7 @@ public sealed class Phone
                 {
                     if (AttachNewShell())
                         continue;
+                    (culture, uiCulture) = (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture);
                     return;
                 }
             }
