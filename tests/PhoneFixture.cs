@@ -32,6 +32,8 @@ public sealed class PhoneFixture
 
     public string StartOutput { get; }
 
+    public T Get<T>() => (T)Phone.Services.GetService(typeof(T));
+
     public string Output => output.ToString();
 
     /// <summary>
@@ -97,13 +99,13 @@ public static class ScreenReading
     public static void Toggle(this Phone phone, string name) => phone.Toggle(phone.Find(name));
 
     /// <summary>
-    /// A row's button stands just before the label that names the row.
+    /// The control beside the label that names a row: the one before it, or with offset 1 the one after.
     /// </summary>
-    public static void TapRow(this Phone phone, string label)
+    public static int Row(this Phone phone, string label, int offset = -1)
     {
         var lines = phone.Screen().Split('\n').Select(line => line.TrimEnd('\r')).ToList();
         var row = lines.FindIndex(line => line == label);
-        phone.Tap(int.Parse(Regex.Match(lines[row - 1], @"^\[(\d+)\]").Groups[1].Value));
+        return int.Parse(Regex.Match(lines[row + offset], @"^\[(\d+)\]").Groups[1].Value);
     }
 
     public static bool Shows(this Phone phone, string text) =>
@@ -116,5 +118,29 @@ public static class ScreenReading
             phone.Type("editor (Player name)", name);
             phone.Tap("Add player");
         }
+    }
+
+    /// <summary>
+    /// From the main page to the category page, with these players and these switches turned on.
+    /// </summary>
+    public static void NewGame(this Phone phone, string[] players, params string[] switches)
+    {
+        phone.Tap("Fast Game");
+        phone.AddPlayers(players);
+        foreach (var name in switches)
+            phone.Toggle(name);
+        phone.Tap("Play");
+    }
+
+    /// <summary>
+    /// From the question page: the honest answer, the phone passed on, the answer checked, the turn ended.
+    /// </summary>
+    public static void PlayTurn(this Phone phone, string answer = "yes")
+    {
+        phone.Type("editor (Your honest answer...)", answer);
+        phone.Tap("Confirm");
+        phone.Tap("button");
+        phone.Tap("Check answer");
+        phone.Tap("End the turn");
     }
 }

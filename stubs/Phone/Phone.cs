@@ -118,44 +118,40 @@ public sealed class Phone
         return text.ToString().TrimEnd();
     }
 
-    public void Tap(int n)
+    public void Tap(int n) => Use<IButton>(n, button =>
     {
-        Enter();
-        if (!IsEnabled(Control<VisualElement>(n)))
-        {
-            Console.WriteLine($"[phone] {n} is disabled");
-            return;
-        }
-        var button = Control<IButton>(n);
         button.Pressed();
         button.Released();
         button.Clicked();
-        Run();
-    }
+    });
 
-    public void Type(int n, string text)
-    {
-        Enter();
-        Control<InputView>(n).Text = text;
-        Run();
-    }
+    public void Type(int n, string text) => Use<InputView>(n, input => input.Text = text);
 
-    public void Toggle(int n)
+    public void Toggle(int n) => Use<VisualElement>(n, control =>
     {
-        Enter();
-        switch (Control<VisualElement>(n))
+        switch (control)
         {
             case Switch toggle: toggle.IsToggled = !toggle.IsToggled; break;
             case CheckBox box: box.IsChecked = !box.IsChecked; break;
             default: throw new NoSuchControlException($"[{n}] is not a switch");
         }
-        Run();
-    }
+    });
 
-    public void Slide(int n, double value)
+    public void Slide(int n, double value) => Use<Slider>(n, slider => slider.Value = value);
+
+    /// <summary>
+    /// A finger on control [n]; a disabled control does not answer.
+    /// </summary>
+    void Use<T>(int n, Action<T> use)
     {
         Enter();
-        Control<Slider>(n).Value = value;
+        var control = Control<T>(n);
+        if (!IsEnabled((VisualElement)(object)control))
+        {
+            Console.WriteLine($"[phone] [{n}] is disabled");
+            return;
+        }
+        use(control);
         Run();
     }
 
