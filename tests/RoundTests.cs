@@ -48,6 +48,26 @@ public class RoundTests(PhoneFixture fixture)
     }
 
     [Fact]
+    public void QuestionCanBeChangedOnceAndItsAnswerGoesWithIt()
+    {
+        var phone = fixture.Home();
+        phone.NewGame(["Ann", "Bob", "Cid"], "Changing question");
+        phone.Tap("Movies");
+        phone.Tap("button");
+        var first = fixture.Get<GameSettings>().GetQuestion();
+        phone.Type("editor (Your honest answer...)", "Alien");
+
+        phone.Tap("Change question");
+
+        var changed = fixture.Get<GameSettings>().GetQuestion();
+        Assert.NotEqual(first, changed);
+        Assert.True(phone.Shows(changed));
+        Assert.DoesNotContain("Alien", phone.Screen());
+        Assert.Contains("Change question (disabled)", phone.Screen());
+        Assert.Contains("Confirm (disabled)", phone.Screen());
+    }
+
+    [Fact]
     public void StorytellerStartsWithAPointForEachGuesserAndLosesOneForEachRightGuess()
     {
         var phone = fixture.Home();
