@@ -8,7 +8,6 @@ using System.Reflection;
 using System.Text;
 using System.Text.Json;
 using System.Text.Json.Nodes;
-using CommunityToolkit.Maui.Views;
 using Microsoft.Maui.Handlers;
 
 namespace PhoneStandIn;
@@ -20,20 +19,16 @@ public sealed class Phone
     readonly Queue<Action> queue = new();
     readonly List<(TimeSpan due, long order, Action action)> delayed = new();
     long delayedCount;
+    TimeSpan clock;
     MauiContext context;
 
-    public TimeSpan Clock { get; private set; }
     public IServiceProvider Services { get; private set; }
-    public Application App { get; private set; }
     public Window Window { get; private set; }
-    public string DataDirectory { get; }
-
-    Phone(string dataDirectory) => DataDirectory = dataDirectory;
 
     public static Phone Start(Func<MauiApp> createApp, string dataDirectory)
     {
         Directory.CreateDirectory(dataDirectory);
-        var phone = new Phone(dataDirectory);
+        var phone = new Phone();
         DispatcherProvider.SetCurrent(new UiDispatcherProvider(phone));
         phone.Enter();
         SetInternal(typeof(Preferences), "SetDefault", new JsonPreferences(Path.Combine(dataDirectory, "preferences.json")));
@@ -43,9 +38,9 @@ public sealed class Phone
         var mauiApp = createApp();
         phone.Services = mauiApp.Services;
         phone.context = new MauiContext(mauiApp.Services);
-        phone.App = (Application)mauiApp.Services.GetRequiredService<IApplication>();
-        ((IElement)phone.App).Handler = new StandInElementHandler(phone.context);
-        phone.Window = (Window)((IApplication)phone.App).CreateWindow(new ActivationState(phone.context));
+        var app = mauiApp.Services.GetRequiredService<IApplication>();
+        app.Handler = new StandInElementHandler(phone.context);
+        phone.Window = (Window)app.CreateWindow(new ActivationState(phone.context));
         ((IElement)phone.Window).Handler = new StandInElementHandler(phone.context);
         phone.Run();
         return phone;
@@ -174,7 +169,7 @@ public sealed class Phone
     public void Wait(TimeSpan time)
     {
         Enter();
-        var end = Clock + time;
+        var end = clock + time;
         Run();
         while (true)
         {
@@ -186,11 +181,11 @@ public sealed class Phone
                 next = delayed.Min();
                 delayed.Remove(next);
             }
-            Clock = next.due;
+            clock = next.due;
             next.action();
             Run();
         }
-        Clock = end;
+        clock = end;
     }
 
     /// <summary>
@@ -214,17 +209,13 @@ public sealed class Phone
         {
             Action next;
             lock (queue)
-            {
-                if (!queue.TryDequeue(out next))
-                {
-                    if (AttachNewShell())
-                        continue;
-                    (culture, uiCulture) = (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture);
-                    return;
-                }
-            }
-            next();
+                queue.TryDequeue(out next);
+            if (next != null)
+                next();
+            else if (!AttachNewShell())
+                break;
         }
+        (culture, uiCulture) = (CultureInfo.CurrentCulture, CultureInfo.CurrentUICulture);
     }
 
     /// <summary>
@@ -249,7 +240,7 @@ public sealed class Phone
     void PostDelayed(TimeSpan delay, Action action)
     {
         lock (queue)
-            delayed.Add((Clock + delay, delayedCount++, action));
+            delayed.Add((clock + delay, delayedCount++, action));
     }
 
     T Control<T>(int n)
