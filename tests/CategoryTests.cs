@@ -50,10 +50,12 @@ public class CategoryTests(PhoneFixture fixture)
     }
 
     [Fact]
-    public void PadlockLeadsToTheBuyPageAndBackAsksToLeaveTheScore()
+    public void LockedCategoryOffersOnlyItsPadlockWhichLeadsToTheBuyPageAndBackAsksToLeaveTheScore()
     {
         var phone = fixture.Home();
         phone.NewGame(Players);
+        Assert.DoesNotContain("] General knowledge", phone.Screen());
+        Assert.DoesNotContain("] Category 5", phone.Screen());
         phone.Tap("Buy category 5");
         Assert.StartsWith("BuyCategoryPage", phone.Screen());
         Assert.True(phone.Shows("General knowledge"));

@@ -31,9 +31,10 @@ public class RoundTests(PhoneFixture fixture)
 
         Assert.StartsWith("GameAnswerPage", phone.Screen());
         Assert.True(phone.Shows(question));
-        Assert.True(phone.Shows("Pancakes"));
+        Assert.False(phone.Shows("Pancakes"));
         Assert.Contains("End the turn (disabled)", phone.Screen());
         phone.Tap("Check answer");
+        Assert.True(phone.Shows("Pancakes"));
         phone.Tap("End the turn");
 
         Assert.StartsWith("GamePointPage", phone.Screen());

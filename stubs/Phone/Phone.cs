@@ -104,9 +104,11 @@ public sealed class Phone
             text.Append(" + ").Append(popup.GetType().Name);
         text.AppendLine();
         var number = 0;
-        foreach (var element in Visible(popup ?? (Element)CurrentPage))
+        foreach (var (element, reached) in Visible(popup ?? (Element)CurrentPage))
         {
-            var line = Describe(element, ref number);
+            var line = Describe(element, out var control);
+            if (control && reached)
+                line = $"[{++number}] {line}";
             if (line != null)
                 text.AppendLine(element is VisualElement view && !IsEnabled(view) ? line + " (disabled)" : line);
         }
@@ -247,11 +249,10 @@ public sealed class Phone
     {
         Run();
         var number = 0;
-        foreach (var element in Visible(OpenPopup ?? (Element)CurrentPage))
+        foreach (var (element, reached) in Visible(OpenPopup ?? (Element)CurrentPage))
         {
-            var before = number;
-            Describe(element, ref number);
-            if (number != before && number == n)
+            Describe(element, out var isControl);
+            if (isControl && reached && ++number == n)
                 return element is T control ? control : throw new NoSuchControlException($"[{n}] is not a {typeof(T).Name}");
         }
         throw new NoSuchControlException($"no control [{n}] on the screen");
@@ -268,42 +269,75 @@ public sealed class Phone
     }
 
     /// <summary>
-    /// The elements that can be seen, in order; a ListView shows the rows made from its template.
+    /// The elements that can be seen, in order, and whether a finger reaches them; a ListView shows the
+    /// rows made from its template. In a Grid, a later visible sibling that spans and fills all of an
+    /// earlier child's cells covers it: a Button or an ImageButton takes its taps, and a background hides it.
     /// </summary>
-    static IEnumerable<Element> Visible(Element element)
+    static IEnumerable<(Element element, bool reached)> Visible(Element element, bool reached = true)
     {
         if (element is null || element is VisualElement { IsVisible: false })
             yield break;
-        yield return element;
+        yield return (element, reached);
         IEnumerable<Element> children = element switch
         {
             ListView list => ((ITemplatedItemsView<Cell>)list).TemplatedItems.OfType<ViewCell>().Select(cell => (Element)cell.View),
             _ => ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()
         };
-        foreach (var child in children.ToList())
-            foreach (var visible in Visible(child))
+        var siblings = children.ToList();
+        for (var i = 0; i < siblings.Count; i++)
+        {
+            var covers = element is Grid grid && siblings[i] is View under
+                ? siblings.Skip(i + 1).OfType<View>().Where(over => over.IsVisible && Covers(grid, over, under)).ToList()
+                : [];
+            if (covers.Any(HasBackground))
+                continue;
+            foreach (var visible in Visible(siblings[i], reached && !covers.Any(over => over is Button or ImageButton)))
                 yield return visible;
+        }
     }
 
-    static string Describe(Element element, ref int number)
+    static bool Covers(Grid grid, View over, View under) =>
+        over.HorizontalOptions.Alignment == LayoutAlignment.Fill && over.VerticalOptions.Alignment == LayoutAlignment.Fill
+        && Spans(over, under, Grid.GetRow, Grid.GetRowSpan, grid.RowDefinitions.Count)
+        && Spans(over, under, Grid.GetColumn, Grid.GetColumnSpan, grid.ColumnDefinitions.Count);
+
+    /// <summary>
+    /// Whether over's cells on one axis hold all of under's; a grid lays what lies past its last cell in it.
+    /// </summary>
+    static bool Spans(View over, View under, Func<BindableObject, int> start, Func<BindableObject, int> span, int cells)
     {
+        var last = Math.Max(cells, 1) - 1;
+        int First(View view) => Math.Min(start(view), last);
+        int Last(View view) => Math.Min(start(view) + span(view) - 1, last);
+        return First(over) <= First(under) && Last(under) <= Last(over);
+    }
+
+    static bool HasBackground(View view) =>
+        view.BackgroundColor is { Alpha: > 0 } || view.Background is not (null or SolidColorBrush { Color: null or { Alpha: 0 } });
+
+    /// <summary>
+    /// What an element shows, and whether it is a control that a finger can use.
+    /// </summary>
+    static string Describe(Element element, out bool control)
+    {
+        control = element is Button or ImageButton or InputView or Switch or CheckBox or Slider;
         switch (element)
         {
             case Label label:
                 var text = label.FormattedText?.ToString() ?? label.Text;
                 return string.IsNullOrEmpty(text) ? null : text;
             case Button button:
-                return $"[{++number}] {Name(button, button.Text, button.ImageSource)}";
+                return Name(button, button.Text, button.ImageSource);
             case ImageButton imageButton:
-                return $"[{++number}] {Name(imageButton, null, imageButton.Source)}";
+                return Name(imageButton, null, imageButton.Source);
             case InputView input:
-                return $"[{++number}] {input.GetType().Name.ToLowerInvariant()} ({input.Placeholder}): {input.Text}";
+                return $"{input.GetType().Name.ToLowerInvariant()} ({input.Placeholder}): {input.Text}";
             case Switch toggle:
-                return $"[{++number}] {Name(toggle, null, null)} {(toggle.IsToggled ? "on" : "off")}";
+                return $"{Name(toggle, null, null)} {(toggle.IsToggled ? "on" : "off")}";
             case CheckBox box:
-                return $"[{++number}] check box {(box.IsChecked ? "on" : "off")}";
+                return $"check box {(box.IsChecked ? "on" : "off")}";
             case Slider slider:
-                return $"[{++number}] {Name(slider, null, null)} {slider.Value.ToString(CultureInfo.InvariantCulture)}";
+                return $"{Name(slider, null, null)} {slider.Value.ToString(CultureInfo.InvariantCulture)}";
             case Image image:
                 return $"image {Source(image.Source)}";
             case WebView web:
