@@ -113,7 +113,11 @@ public class RoundTests(PhoneFixture fixture)
         phone.Tap("Check answer");
         phone.Wait(TimeSpan.FromSeconds(10));
         Assert.True(phone.Shows("20"));
-        phone.Wait(TimeSpan.FromSeconds(21));
+        phone.Tap("Back to main page");
+        phone.Tap("No");
+        phone.Wait(TimeSpan.FromSeconds(5));
+        Assert.True(phone.Shows("15"));
+        phone.Wait(TimeSpan.FromSeconds(16));
         Assert.True(phone.Shows("30"));
         Assert.Contains("[sound] time_end.wav", fixture.Output);
         phone.Tap("End the turn");

@@ -15,7 +15,7 @@ class NumberedQuestions : IQuestionMenager
     public string GetDemoQuestion(GameType gameType, int questionNumber) => $"demo {gameType} {questionNumber}";
     public int GetQuestionCount(GameType gameType) => 3;
     public string GetCorrectAnswer(GameType gameType, int questionNumber) => $"answer {questionNumber}";
-    public int GetDemoQuestionCount(GameType gameType) => 2;
+    public int GetDemoQuestionCount(GameType gameType) => gameType == GameType.GeneralKnowledge ? 1 : 10;
 }
 
 public class GameSettingsRulesTests
@@ -105,17 +105,17 @@ public class GameSettingsRulesTests
     }
 
     [Fact]
-    public void DemoGamesCountOnTheirOwnCounter()
+    public void DemoGamesCountOnTheirOwnCounterOverTheChosenCategorysDemoQuestions()
     {
         var game = Game(3, GameType.GeneralKnowledge, isDemo: true);
 
-        Assert.StartsWith("demo GeneralKnowledge", game.GetQuestion());
-        var number = int.Parse(game.GetQuestion().Split(' ')[2]);
-        Assert.Equal($"answer {number}", game.GetCorrectAnswer());
+        Assert.Equal("demo GeneralKnowledge 0", game.GetQuestion());
+        Assert.Equal("answer 0", game.GetCorrectAnswer());
         game.NextRound();
 
         Assert.Equal(1, game.QuestionNumber[GameType.Demo]);
         Assert.Equal(0, game.QuestionNumber[GameType.GeneralKnowledge]);
+        Assert.Equal("demo GeneralKnowledge 0", game.GetQuestion());
     }
 }
 

@@ -84,6 +84,12 @@ public class GameSettings
         IsDemo = isDemo;
         Round = 0;
         RandomizeTypesForNextRound();
+        if (IsDemo)
+        {
+            // The demo order is sized here for the category being played, which is known only now.
+            _questionsOrder[GameType.Demo] = _roundGenerator.GenerateQuestionOrder(_questionMenager.GetDemoQuestionCount(GameType));
+            QuestionNumber[GameType.Demo] = 0;
+        }
         AssignPlayersForNextRound();
     }
 
@@ -229,8 +235,7 @@ public class GameSettings
             }
             else
             {
-                // The demo order is sized from the current GameType property, not from the loop
-                // value.
+                // The demo order is sized again by InitGameType once the demo category is known.
                 _questionsOrder[gameType] = _roundGenerator.GenerateQuestionOrder(_questionMenager.GetDemoQuestionCount(GameType));
             }
         }

@@ -17,8 +17,9 @@ public class QuestionReader : IQuestionReader
         // that calls it.
         Task.Run(async() =>
         {
-            var fileQs = await FileSystem.OpenAppPackageFileAsync("Questions.json");
-            context = new StreamReader(fileQs).ReadToEnd();
+            using var fileQs = await FileSystem.OpenAppPackageFileAsync("Questions.json");
+            using var reader = new StreamReader(fileQs);
+            context = reader.ReadToEnd();
         }).Wait();
 
         try
@@ -28,10 +29,10 @@ public class QuestionReader : IQuestionReader
                 Converters = {new JsonStringEnumConverter()}
             });
         }
-        catch (Exception ex)
+        catch (Exception ex) when (ex.InnerException != null)
         {
-            // Rethrows only the inner exception, and that is null when the JSON error has no inner
-            // cause.
+            // Rethrows the inner exception where there is one; otherwise the JSON error itself
+            // goes on.
             throw ex.InnerException;
         }
     }

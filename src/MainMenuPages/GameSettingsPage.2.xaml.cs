@@ -105,7 +105,7 @@ public partial class GameSettingsPage : ContentPage
 
             var groupNameEditor = new Editor
             {
-                FontFamily = "15",
+                FontSize = 15,
                 Placeholder = AppRes.Group_name,
                 VerticalOptions = LayoutOptions.Center,
                 HorizontalOptions = LayoutOptions.Start,

@@ -73,9 +73,12 @@ namespace Pinocchio.Services
 
         public async void VolumeTest(double volume)
         {
-            var temp = _audioManager.CreatePlayer(await FileSystem.OpenAppPackageFileAsync("start.wav"));
-            temp.Volume = volume;
-            temp.Play();
+            if (!_activePlayer.ContainsKey("VolumeTest"))
+            {
+                _activePlayer["VolumeTest"] = _audioManager.CreatePlayer(await FileSystem.OpenAppPackageFileAsync("start.wav"));
+            }
+            _activePlayer["VolumeTest"].Volume = volume;
+            _activePlayer["VolumeTest"].Play();
         }
 
         public void SetVolume(double volume)

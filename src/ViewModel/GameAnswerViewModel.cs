@@ -95,6 +95,7 @@ public partial class GameAnswerViewModel : ObservableObject
 	public int MinusPointsForTime { get; set; }
 
 	private bool _stopTimer;
+	private bool _isTimerRunning;
 
 	private string _playerName;
 	public string PlayerName
@@ -149,12 +150,17 @@ public partial class GameAnswerViewModel : ObservableObject
 	[RelayCommand]
 	public async Task Back()
 	{
-		// The timer only checks this flag on its next tick, so up to one more decrement can still
-		// happen.
+		// The countdown pauses while the exit question is open. The timer only checks this flag on
+		// its next tick, so up to one more decrement can still happen.
 		_stopTimer = true;
 
 		_recordingPlayer.ClickButton();
 		await Dialog.ShowDialogBackToMenu();
+		// Staying on the page lets the countdown run on.
+		if (IsEndEnabled && Shell.Current.CurrentPage is GameAnswerPage)
+		{
+			StartTimer();
+		}
 	}
 
 	[RelayCommand]
@@ -175,6 +181,11 @@ public partial class GameAnswerViewModel : ObservableObject
 			return;
 
 		_stopTimer = false;
+		// A timer stopped by Back that has not ticked since then runs on.
+		if (_isTimerRunning)
+			return;
+
+		_isTimerRunning = true;
 		Device.StartTimer(TimeSpan.FromSeconds(1), () =>
 		{
 			// The value drops before the stop flag is checked, so stopping still lowers the shown
@@ -182,6 +193,7 @@ public partial class GameAnswerViewModel : ObservableObject
 			Countdown--;
 			if (_stopTimer)
 			{
+				_isTimerRunning = false;
 				return false;
 			}
 

@@ -79,9 +79,9 @@ namespace Pinocchio.ViewModel
                 playerPointsAny.Color = Microsoft.Maui.Graphics.Color.FromArgb("#4243b0");
                 playerPointsAny.Points = 0;
                 var pointsAnswearing = PlayerPoints.First(x => x.ClassId == _gameSettings.StorytellerPlayer);
-                // The refund never pushes the storyteller above the starting total, so the score
-                // stays within its initial range even when that total was clamped to zero.
-                if (pointsAnswearing.Points + 1 <= _gameSettings.PlayerCount - 2 + _gameSettings.MinusPointsForTime)
+                // The point is returned only while the players still marked are fewer than the
+                // starting total, so the score stays that total less one per mark, never below zero.
+                if (_playerIdPoints.Count < _gameSettings.PlayerCount - 2 + _gameSettings.MinusPointsForTime)
                 {
                     pointsAnswearing.Points++;
                 }
