@@ -1,7 +1,0 @@
-using Pinocchio.ViewModel;
-
-namespace Pinocchio.MainMenuPages;
-
-public partial class GameSettingsPage : ContentPage
-{
-}
