@@ -277,7 +277,7 @@ public partial class GameSettingsPage : ContentPage
             row.Add(nameLabel, 0, 0);
             row.Add(removeButton, 1, 0);
 
-            var frame = new Microsoft.Maui.Controls.Frame
+            var frame = new Frame
             {
                 Margin = new Thickness(5),
                 CornerRadius = 7,
