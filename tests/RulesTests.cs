@@ -97,7 +97,7 @@ public class GameSettingsRulesTests
         var game = Game(3);
         var first = game.GetQuestion();
 
-        var changed = game.ChangeChangeQuestion();
+        var changed = game.ChangeQuestion();
 
         Assert.NotEqual(first, changed);
         Assert.Equal(changed, game.GetQuestion());

@@ -207,7 +207,7 @@ public class GameSettings
     /// Skips the current question by moving the counter forward, and GetQuestion reshuffles if that
     /// runs past the end.
     /// </summary>
-    public string ChangeChangeQuestion()
+    public string ChangeQuestion()
     {
         if (IsDemo)
         {

@@ -171,7 +171,7 @@ namespace Pinocchio.ViewModel
             // Clearing the answer also disables Confirm through the Answer setter, so a reply
             // written for the old question cannot be submitted.
             Answer = "";
-            Question = _gameSettings.ChangeChangeQuestion();
+            Question = _gameSettings.ChangeQuestion();
         }
 
     }
