@@ -51,10 +51,10 @@ public class GameSettings
         IsNextStorytellerPlayer=false;
         PlayersPoints = new List<PlayerPoints>();
         Players = new List<string>();
-        foreach (string Player in players)
+        foreach (string player in players)
         {
-            PlayersPoints.Add(new PlayerPoints(Player,0));
-            Players.Add(Player);
+            PlayersPoints.Add(new PlayerPoints(player,0));
+            Players.Add(player);
         }
 
         // Zero players leaves PlayerCount at 0, and every later Round % PlayerCount then throws

@@ -25,11 +25,11 @@ public class GroupReader : IGroupReader
         
         if (File.Exists(fullPath))
         {
-            var context = new StreamReader(fullPath);
-            var model = context.ReadToEnd();
-            context.Dispose();
+            var reader = new StreamReader(fullPath);
+            var json = reader.ReadToEnd();
+            reader.Dispose();
         
-            PlayersGroups = JsonSerializer.Deserialize<List<GroupPlayer>>(model)!;
+            PlayersGroups = JsonSerializer.Deserialize<List<GroupPlayer>>(json)!;
         }
         else
         {
@@ -51,8 +51,8 @@ public class GroupReader : IGroupReader
         // the count at five.
         if (PlayersGroups.Count >5)
         {
-            var model = PlayersGroups.OrderByDescending(x => x.CreateDateTime).Last();
-            PlayersGroups.Remove(model);
+            var oldestGroup = PlayersGroups.OrderByDescending(x => x.CreateDateTime).Last();
+            PlayersGroups.Remove(oldestGroup);
         }
         
         UpdateGroupsJson();

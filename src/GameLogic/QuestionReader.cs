@@ -12,19 +12,19 @@ public class QuestionReader : IQuestionReader
     /// </summary>
     public List<Question> ReadQuestions()
     {
-        var context = "";
+        var json = "";
         // Blocks on the async package read, so the method stays synchronous for the constructor
         // that calls it.
         Task.Run(async() =>
         {
             using var fileQs = await FileSystem.OpenAppPackageFileAsync("Questions.json");
             using var reader = new StreamReader(fileQs);
-            context = reader.ReadToEnd();
+            json = reader.ReadToEnd();
         }).Wait();
 
         try
         {
-            return JsonSerializer.Deserialize<List<Question>>(context, new JsonSerializerOptions()
+            return JsonSerializer.Deserialize<List<Question>>(json, new JsonSerializerOptions()
             {
                 Converters = {new JsonStringEnumConverter()}
             });

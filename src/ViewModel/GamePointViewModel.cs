@@ -78,12 +78,12 @@ namespace Pinocchio.ViewModel
                 var playerPointsAny = PlayerPoints.First(x => x.ClassId == classId);
                 playerPointsAny.Color = Microsoft.Maui.Graphics.Color.FromArgb("#4243b0");
                 playerPointsAny.Points = 0;
-                var pointsAnswearing = PlayerPoints.First(x => x.ClassId == _gameSettings.StorytellerPlayer);
+                var storytellerPoints = PlayerPoints.First(x => x.ClassId == _gameSettings.StorytellerPlayer);
                 // The point is returned only while the players still marked are fewer than the
                 // starting total, so the score stays that total less one per mark, never below zero.
                 if (_playerIdPoints.Count < _gameSettings.PlayerCount - 2 + _gameSettings.MinusPointsForTime)
                 {
-                    pointsAnswearing.Points++;
+                    storytellerPoints.Points++;
                 }
 
 
@@ -95,12 +95,12 @@ namespace Pinocchio.ViewModel
                 var playerPoints = PlayerPoints.First(x => x.ClassId == classId);
                 playerPoints.Color = Microsoft.Maui.Graphics.Color.FromArgb("#1c1c4a");
                 playerPoints.Points = 1;
-                var pointsAnswearing = PlayerPoints.First(x => x.ClassId == _gameSettings.StorytellerPlayer);
+                var storytellerPoints = PlayerPoints.First(x => x.ClassId == _gameSettings.StorytellerPlayer);
                 // The storyteller's points never drop below zero, so once they are exhausted
                 // further fooled players still earn a point without reducing it.
-                if (pointsAnswearing.Points - 1 >= 0)
+                if (storytellerPoints.Points - 1 >= 0)
                 {
-                    pointsAnswearing.Points--;
+                    storytellerPoints.Points--;
                 }
             }
         }

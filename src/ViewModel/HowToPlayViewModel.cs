@@ -92,10 +92,10 @@ namespace Pinocchio.ViewModel
                 // page.
                 try
                 {
-                    Uri Url = new(Preferences.Get("Language", "en") == "en" ?
+                    Uri url = new(Preferences.Get("Language", "en") == "en" ?
                         "https://www.youtube.com/watch?v=_yx0a4CHcMs" : "https://www.youtube.com/watch?v=M5pbe3LCP8U");
 
-                    await Browser.Default.OpenAsync(Url);
+                    await Browser.Default.OpenAsync(url);
                 }
                 catch (Exception)
                 {

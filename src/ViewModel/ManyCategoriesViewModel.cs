@@ -87,12 +87,12 @@ namespace Pinocchio.ViewModel
         {
             // The selected indices become GameType values in ascending order. For example, with
             // only slots 1 and 3 checked, the list is (GameType)1 and (GameType)3.
-            var collLeft = SelectedCategories
+            var selectedGameTypes = SelectedCategories
                         .Select((x, i) => (x, i))
                         .Where(y => y.x)
                         .Select(z => (GameType)z.i)
                         .ToList();
-            _gameSettings.InitGameType(collLeft, false);
+            _gameSettings.InitGameType(selectedGameTypes, false);
             await Shell.Current.GoToAsync("GameStartPage");
         }
     }
