@@ -60,11 +60,10 @@ public class GroupReader : IGroupReader
 
     private void UpdateGroupsJson()
     {
-        var test = JsonSerializer.Serialize(PlayersGroups);
         // StreamWriter truncates the file, so each save rewrites the whole list.
-        var context = new StreamWriter(Path.Combine(FileSystem.AppDataDirectory, "Groups.json"));
-        context.WriteLine(test);
-        context.Dispose();
+        var writer = new StreamWriter(Path.Combine(FileSystem.AppDataDirectory, "Groups.json"));
+        writer.WriteLine(JsonSerializer.Serialize(PlayersGroups));
+        writer.Dispose();
     }
 
     /// <summary>

@@ -24,9 +24,7 @@ public partial class PickerPopup : CommunityToolkit.Maui.Views.Popup
 	private void Select_Clicked(object sender, EventArgs e)
 	{
 		// Each option's button text is bound to its string, so the text is the chosen option.
-		string selection = (sender as Button).Text;
-
-		Result = selection;
+		Result = (sender as Button).Text;
 		Close();
 	}
 

@@ -57,14 +57,13 @@ namespace Pinocchio.ViewModel
             // is shown.
             if (SelectedCategories.Where(x => x).Count() > 1)
             {
-                // Selecting category 4, 7 or 9 needs an extra confirmation. Answering No leaves
-                // the player on this page with the selection unchanged.
-                if (SelectedCategories[4] || SelectedCategories[7] || SelectedCategories[9])
+                // Selecting Age18, Party or What you can say needs an extra confirmation. Answering
+                // No leaves the player on this page with the selection unchanged.
+                if (SelectedCategories[(int)GameType.Age18] || SelectedCategories[(int)GameType.Party] || SelectedCategories[(int)GameType.WhatYouCanSay])
                 {
                     DialogPopup popup = new(200, AppRes.Warning, AppRes.Category_warning, AppRes.Yes, AppRes.No);
 
                     await _popupService.ShowPopupAsync(popup);
-                    _ = popup.Result;
                     if (popup.Result == AppRes.Yes)
                     {
                         await SetGameAndMoveToNextGame();
